@@ -1,0 +1,61 @@
+using UnityEngine;
+
+namespace Assets._Scripts
+{
+    class SkillController : MonoBehaviour
+    {
+        public int Damage;
+        public float DestroyTime;
+        public float DamageTickSpeed = 1;
+        private float _damageTickSpeed;
+        public bool CanAaplyDamage;
+
+        // Use this for initialization
+        void Start()
+        {
+            _damageTickSpeed = DamageTickSpeed;
+            CanAaplyDamage = true;
+        }
+
+        // Update is called once per frame
+        public void Update()
+        {
+            DestroyTime -= Time.deltaTime;
+
+            if (DestroyTime <= 0)
+                Destroy(this.gameObject);
+        }
+
+        /// <summary>
+        /// One damage tick per DamageTickSpeed seconds, counted only while an enemy stays inside
+        /// the trigger.
+        /// </summary>
+        public void OnTriggerStay2D(Collider2D hit)
+        {
+            if (hit.gameObject.tag == "Enemy")
+            {
+                // The >= 1 check means a tick speed below 1 deals damage only once; at 1 it deals
+                // every second.
+                if (CanAaplyDamage && DamageTickSpeed >= 1){
+                    var enemyController = hit.GetComponent<EnemyController>();
+
+                    // Enemies that are attacking the totem have CanTakeDamage false and are
+                    // immune.
+                    if(enemyController.CanTakeDamage){
+                        enemyController.Hp -= Damage;
+                        CanAaplyDamage = false;
+                    }                    
+                }
+
+                if(!CanAaplyDamage){
+                    DamageTickSpeed -= Time.deltaTime;
+                }
+
+                if (DamageTickSpeed <= 0){
+                    DamageTickSpeed = _damageTickSpeed;
+                    CanAaplyDamage = true;
+                }
+            }
+        }
+    }
+}
