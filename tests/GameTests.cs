@@ -164,6 +164,23 @@ public class GameTests
         Assert.NotNull(Find("GroundSkill(Clone)"));
     }
 
+    [Fact]
+    public void Skill_CastAgainRightAfterTheCooldownWithAFreshComboWindow()
+    {
+        Engine.LoadScene("Game");
+        var button = Find("BotaoZ").GetComponent<SpriteRenderer>();
+        Press(KeyCode.Z);
+        Engine.Run(1.8f);
+        Press(KeyCode.Z);
+        Assert.True(RunUntil(() => button.sprite.name == "_ZZOK", 6));
+        Assert.Null(Find("GroundSkill(Clone)"));
+        Press(KeyCode.Z);
+        Assert.Equal("Z", button.sprite.name);
+        Engine.Run(0.3f);
+        Press(KeyCode.Z);
+        Assert.NotNull(Find("GroundSkill(Clone)"));
+    }
+
     // Job 6: a skill's damage.
     [Fact]
     public void SkillDamage_OncePerTickWhileTheEnemyStays_ThenTheSkillIsDestroyed()

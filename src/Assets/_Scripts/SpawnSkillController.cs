@@ -132,8 +132,6 @@ namespace Assets._Scripts
                 }
             }
 
-            // The combo timer is never reset on success, so a second activation has only the time
-            // left from the first combo window.
             if (ComboGroundSkillTimeOut < ComboGroundSkill)
             {
                 ComboGroundSkill = 0;
@@ -151,6 +149,8 @@ namespace Assets._Scripts
             if (PressToUseGroundSkill == MaxPressToUseGroundSkill)
             {
                 PressToUseGroundSkill = 0;
+                ComboGroundSkill = 0;
+                IsComboGroundSkill = false;
                 IsUsingGroudSkill = true;
                 // Stats are written to the prefab so the spawned skill copies them.
                 GroundSkill.GetComponent<SkillController>().Damage = GroundSkillDamage;
@@ -230,6 +230,8 @@ namespace Assets._Scripts
             if (PressToUseGroundAirSkill == MaxPressToUseGroundAirSkill)
             {
                 PressToUseGroundAirSkill = 0;
+                ComboAirSkill = 0;
+                IsComboAirSkill = false;
                 IsUsingGroudAirSkill = true;
                 GroundAirSkill.GetComponent<SkillController>().Damage = GroundAirSkillDamage;
                 GroundAirSkill.GetComponent<SkillController>().DestroyTime = GroundAirSkillDestroyTime;
