@@ -271,6 +271,8 @@ public class GameTests
         Assert.Equal("Wave: 2", Find("Waves").GetComponent<Text>().text);
         Assert.Equal((4, 4), (spawner.TotalSpawnEnemies, spawner.TotalEnemiesByWave));
         Assert.Equal(2.6f, spawner.CycleSpawn, 3);
+        // Faster with each wave: wave 2's ground enemies walk at 0.5 * 2 plus 0.2 to 0.7.
+        Assert.InRange(spawner.GroundEnemySpeed, 1.19f, 1.71f);
     }
 
     // Job 9: the game over.

@@ -123,8 +123,8 @@ namespace Assets._Scripts
             }
             else
             {
-                ResetVelocity();
                 NextWave();
+                ResetVelocity();
             }
         }
 
