@@ -39,13 +39,13 @@ public class GameTests
     }
 
     /// <summary>
-    /// The game with a ground enemy of Hp 3 placed at (x, y), standing until a test moves it.
+    /// The game with a ground enemy of Hp 3 placed at x on the ground line, standing until a test moves it.
     /// </summary>
-    private static EnemyController EnemyAt(float x, float y)
+    private static EnemyController EnemyAt(float x)
     {
         Engine.LoadScene("Game");
         var prefab = Find("SpawnController").GetComponent<SpawnEnemyController>().GroundEnemy;
-        var enemy = UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, 0), default).GetComponent<EnemyController>();
+        var enemy = UnityEngine.Object.Instantiate(prefab, new Vector3(x, 0, 0), default).GetComponent<EnemyController>();
         enemy.Hp = 3;
         return enemy;
     }
@@ -185,7 +185,7 @@ public class GameTests
     [Fact]
     public void SkillDamage_OncePerTickWhileTheEnemyStays_ThenTheSkillIsDestroyed()
     {
-        var enemy = EnemyAt(-4, 0);
+        var enemy = EnemyAt(-4);
         Press(KeyCode.Z, KeyCode.Z);
         Engine.Step();
         Assert.Equal(1, enemy.Hp);
@@ -202,7 +202,7 @@ public class GameTests
     [Fact]
     public void SkillDamage_SparesAnEnemyThatIsAttackingTheTotem()
     {
-        var enemy = EnemyAt(-4, 0);
+        var enemy = EnemyAt(-4);
         Find("Totem").transform.position = enemy.transform.position;
         Press(KeyCode.Z, KeyCode.Z);
         Engine.Run(1.1f);
@@ -214,7 +214,7 @@ public class GameTests
     [Fact]
     public void Enemy_WalksToTheTotemHitsItOnceThenDiesAndIsCountedOff()
     {
-        var enemy = EnemyAt(-5, 0);
+        var enemy = EnemyAt(-5);
         enemy.MoveSpeed = 1;
         var totem = Find("Totem").GetComponent<TotemController>();
         var height = totem.transform.position.y;
@@ -236,7 +236,7 @@ public class GameTests
     [Fact]
     public void Enemy_KilledBySkillsStopsDiesAndIsCountedOff()
     {
-        var enemy = EnemyAt(-4, 0);
+        var enemy = EnemyAt(-4);
         enemy.MoveSpeed = 1;
         Press(KeyCode.Z, KeyCode.Z);
         Assert.True(RunUntil(() => enemy.Hp <= 0, 1.5f));
@@ -279,7 +279,7 @@ public class GameTests
     [Fact]
     public void Totem_FallsOnTheLastHit_ThenGameOverAndTheMenuTwoSecondsLater()
     {
-        var enemy = EnemyAt(-5, 0);
+        var enemy = EnemyAt(-5);
         enemy.MoveSpeed = 1;
         var totem = Find("Totem").GetComponent<TotemController>();
         totem.Hp = 1;
