@@ -23,6 +23,10 @@ public class GameTests
 
     private static GameObject Find(string name) => GameObject.Find(name);
 
+    private static SpawnEnemyController Spawner() => Find("SpawnController").GetComponent<SpawnEnemyController>();
+
+    private static TotemController Totem() => Find("Totem").GetComponent<TotemController>();
+
     private int Played(string sound) => console.ToString().Split('\n').Count(l => l.Trim() == "sound: " + sound);
 
     private static void Press(params KeyCode[] keys)
@@ -44,7 +48,7 @@ public class GameTests
     private static EnemyController EnemyAt(float x)
     {
         Engine.LoadScene("Game");
-        var prefab = Find("SpawnController").GetComponent<SpawnEnemyController>().GroundEnemy;
+        var prefab = Spawner().GroundEnemy;
         var enemy = UnityEngine.Object.Instantiate(prefab, new Vector3(x, 0, 0), default).GetComponent<EnemyController>();
         enemy.Hp = 3;
         return enemy;
@@ -206,7 +210,7 @@ public class GameTests
         Find("Totem").transform.position = enemy.transform.position;
         Press(KeyCode.Z, KeyCode.Z);
         Engine.Run(1.1f);
-        Assert.Equal(9, Find("Totem").GetComponent<TotemController>().Hp);
+        Assert.Equal(9, Totem().Hp);
         Assert.Equal(3, enemy.Hp);
     }
 
@@ -216,7 +220,7 @@ public class GameTests
     {
         var enemy = EnemyAt(-5);
         enemy.MoveSpeed = 1;
-        var totem = Find("Totem").GetComponent<TotemController>();
+        var totem = Totem();
         var height = totem.transform.position.y;
         Assert.True(RunUntil(() => totem.Hp < 10, 3));
         Assert.Equal(height - 0.3f, totem.transform.position.y, 3);
@@ -230,7 +234,7 @@ public class GameTests
         Engine.Run(0.2f);
         Assert.DoesNotContain(enemy.gameObject, Engine.Objects);
         Assert.Equal((9, 1), (totem.Hp, Played("DieSound")));
-        Assert.Equal(1, Find("SpawnController").GetComponent<SpawnEnemyController>().TotalEnemiesByWave);
+        Assert.Equal(1, Spawner().TotalEnemiesByWave);
     }
 
     [Fact]
@@ -248,7 +252,7 @@ public class GameTests
         Assert.Equal(1, Played("DieSound"));
         Engine.Run(0.2f);
         Assert.DoesNotContain(enemy.gameObject, Engine.Objects);
-        Assert.Equal(1, Find("SpawnController").GetComponent<SpawnEnemyController>().TotalEnemiesByWave);
+        Assert.Equal(1, Spawner().TotalEnemiesByWave);
     }
 
     // Job 7: the waves.
@@ -256,7 +260,7 @@ public class GameTests
     public void Waves_SpawnTwoEnemiesAWaveAndStartTheNextWithTwiceAsMany()
     {
         Engine.LoadScene("Game");
-        var spawner = Find("SpawnController").GetComponent<SpawnEnemyController>();
+        var spawner = Spawner();
         Func<List<EnemyController>> enemies = () => Engine.Objects.Select(o => o.GetComponent<EnemyController>()).Where(e => e != null).ToList();
         Engine.Run(2.7f);
         Assert.Empty(enemies());
@@ -281,13 +285,13 @@ public class GameTests
     {
         var enemy = EnemyAt(-5);
         enemy.MoveSpeed = 1;
-        var totem = Find("Totem").GetComponent<TotemController>();
+        var totem = Totem();
         totem.Hp = 1;
         var height = totem.transform.position.y;
         Assert.True(RunUntil(() => totem.Hp <= 0, 3));
         Assert.Equal(height - 1.5f, totem.transform.position.y, 3);
         Assert.Equal("Game Over!", Find("Waves").GetComponent<Text>().text);
-        Assert.False(Find("SpawnController").GetComponent<SpawnEnemyController>().enabled);
+        Assert.False(Spawner().enabled);
         Engine.Run(1.9f);
         Assert.Equal("Game", Engine.SceneName);
         Engine.Run(0.2f);
