@@ -187,16 +187,17 @@ public class GameTests
 
     // Job 6: a skill's damage.
     [Fact]
-    public void SkillDamage_OncePerTickWhileTheEnemyStays_ThenTheSkillIsDestroyed()
+    public void SkillDamage_OncePerTickToEachEnemyThatStays_ThenTheSkillIsDestroyed()
     {
         var enemy = EnemyAt(-4);
+        var other = UnityEngine.Object.Instantiate(enemy.gameObject, new Vector3(-4, 0, 0), default).GetComponent<EnemyController>();
         Press(KeyCode.Z, KeyCode.Z);
         Engine.Step();
-        Assert.Equal(1, enemy.Hp);
+        Assert.Equal((1, 1), (enemy.Hp, other.Hp));
         Engine.Run(0.9f);
-        Assert.Equal(1, enemy.Hp);
+        Assert.Equal((1, 1), (enemy.Hp, other.Hp));
         Engine.Run(0.2f);
-        Assert.Equal(-1, enemy.Hp);
+        Assert.Equal((-1, -1), (enemy.Hp, other.Hp));
         Engine.Run(1.8f);
         Assert.NotNull(Find("GroundSkill(Clone)"));
         Engine.Run(0.2f);

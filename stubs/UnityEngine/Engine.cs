@@ -54,6 +54,7 @@ namespace UnityEngine
         /// </summary>
         public static void Step(params KeyCode[] pressed)
         {
+            Time.time += Time.deltaTime;
             Keys.UnionWith(pressed);
             var objects = Scene.ToList();
             var behaviours = objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();

@@ -266,6 +266,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 0.02f;
+        public static float time { get; internal set; }
     }
 
     public enum KeyCode

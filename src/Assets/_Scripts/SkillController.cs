@@ -8,6 +8,8 @@ namespace Assets._Scripts
         public float DestroyTime;
         public float DamageTickSpeed = 1;
         private float _damageTickSpeed;
+        private float _tickTime = -1;
+        private float _countTime = -1;
         public bool CanAaplyDamage;
 
         // Use this for initialization
@@ -27,16 +29,17 @@ namespace Assets._Scripts
         }
 
         /// <summary>
-        /// One damage tick per DamageTickSpeed seconds, counted only while an enemy stays inside
-        /// the trigger.
+        /// One damage tick per DamageTickSpeed seconds to each enemy inside the trigger, counted
+        /// once a physics step and only while an enemy stays inside.
         /// </summary>
         public void OnTriggerStay2D(Collider2D hit)
         {
             if (hit.gameObject.tag == "Enemy")
             {
                 // The >= 1 check means a tick speed below 1 deals damage only once; at 1 it deals
-                // every second.
-                if (CanAaplyDamage && DamageTickSpeed >= 1){
+                // every second. A tick opens in a step after the timer ran out, and every enemy
+                // touched in that step takes its damage.
+                if ((CanAaplyDamage && DamageTickSpeed >= 1 && _countTime != Time.time) || _tickTime == Time.time){
                     var enemyController = hit.GetComponent<EnemyController>();
 
                     // Enemies that are attacking the totem have CanTakeDamage false and are
@@ -44,10 +47,12 @@ namespace Assets._Scripts
                     if(enemyController.CanTakeDamage){
                         enemyController.Hp -= Damage;
                         CanAaplyDamage = false;
+                        _tickTime = Time.time;
                     }                    
                 }
 
-                if(!CanAaplyDamage){
+                if(!CanAaplyDamage && _countTime != Time.time){
+                    _countTime = Time.time;
                     DamageTickSpeed -= Time.deltaTime;
                 }
 
