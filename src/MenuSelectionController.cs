@@ -16,7 +16,7 @@ public class MenuSelectionController : MonoBehaviour {
         Exit
     }
 
-    private int totalMenuItens;
+    private int lastMenuIndex;
     public int InitialMenuIndex ;
     public int CurrentIndex;
     IDictionary<MenuItem, bool> menus;
@@ -32,7 +32,7 @@ public class MenuSelectionController : MonoBehaviour {
         menus[menus.Keys.ElementAt<MenuItem>(InitialMenuIndex)] = true;
 
         // Highest valid index, not a count: 3 items give 2.
-        totalMenuItens = menus.Keys.Count - 1;
+        lastMenuIndex = menus.Keys.Count - 1;
     }
 
     // Update is called once per frame
@@ -70,7 +70,7 @@ public class MenuSelectionController : MonoBehaviour {
             menus.Select(s => s.Key).ToList().ForEach(i => { menus[i] = false; });
 
             // Down from the last item wraps to the first: 2 becomes 0.
-            if (CurrentIndex + 1 > totalMenuItens)
+            if (CurrentIndex + 1 > lastMenuIndex)
             {
                 CurrentIndex = 0;
                 menus[menus.Keys.ElementAt<MenuItem>(0)] = true;
@@ -88,8 +88,8 @@ public class MenuSelectionController : MonoBehaviour {
             // Up from the first item wraps to the last: 0 becomes 2.
             if (CurrentIndex - 1 < 0)
             {
-                CurrentIndex = totalMenuItens;
-                menus[menus.Keys.ElementAt<MenuItem>(totalMenuItens)] = true;
+                CurrentIndex = lastMenuIndex;
+                menus[menus.Keys.ElementAt<MenuItem>(lastMenuIndex)] = true;
             }
             else
             {
@@ -99,7 +99,7 @@ public class MenuSelectionController : MonoBehaviour {
         }
 
         // Highlight objects must be named Arrow1..Arrow3, one-based to match index + 1.
-        for (int i = 0; i <= totalMenuItens; i++)
+        for (int i = 0; i <= lastMenuIndex; i++)
         {
             var activeItem = GameObject.Find(string.Format("Arrow{0}", (i + 1))).GetComponent<Image>();
 
