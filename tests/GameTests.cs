@@ -8,8 +8,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of ../shared/jobs.md, then the rules it rests on, each played as the game runs:
-/// the example's scenes, the stand-in's frames and keys pressed as a player would.
+/// One test for each thing the game does, then the rules it rests on, each played as the game
+/// runs: the example's scenes, the stand-in's frames and keys pressed as a player would.
 /// </summary>
 public class GameTests
 {
@@ -54,7 +54,7 @@ public class GameTests
         return enemy;
     }
 
-    // Job 1: the menu.
+    // The menu.
     private static Color[] Arrows() => new[] { 1, 2, 3 }.Select(i => Find("Arrow" + i).GetComponent<Image>().color).ToArray();
 
     [Fact]
@@ -82,7 +82,7 @@ public class GameTests
         Assert.Equal("Game", Engine.SceneName);
     }
 
-    // Job 2: the credits.
+    // The credits.
     [Fact]
     public void Credits_EscapeGoesBackToTheMenu()
     {
@@ -93,7 +93,7 @@ public class GameTests
         Assert.Equal("Main", Engine.SceneName);
     }
 
-    // Job 3: the tile choice.
+    // The tile choice.
     private static bool[] TilesShown() => Find("Tiles").GetComponentsInChildren<SpriteRenderer>().Select(r => r.enabled).ToArray();
 
     [Fact]
@@ -114,7 +114,7 @@ public class GameTests
         Assert.Equal(new[] { false, false, false, true }, TilesShown());
     }
 
-    // Jobs 4 and 5: the ground and the air skill.
+    // The ground and the air skill.
     [Theory]
     [InlineData(KeyCode.Z, "GroundSkill", "TriggerMark3", 2, "CountCoolDown")]
     [InlineData(KeyCode.X, "GroundAirSkill", "AirTriggerMark3", 5, "CountAirCoolDown")]
@@ -185,7 +185,7 @@ public class GameTests
         Assert.NotNull(Find("GroundSkill(Clone)"));
     }
 
-    // Job 6: a skill's damage.
+    // A skill's damage.
     [Fact]
     public void SkillDamage_OncePerTickToEachEnemyThatStays_ThenTheSkillIsDestroyed()
     {
@@ -215,7 +215,7 @@ public class GameTests
         Assert.Equal(3, enemy.Hp);
     }
 
-    // Job 8: an enemy.
+    // An enemy.
     [Fact]
     public void Enemy_WalksToTheTotemHitsItOnceThenDiesAndIsCountedOff()
     {
@@ -256,7 +256,7 @@ public class GameTests
         Assert.Equal(1, Spawner().TotalEnemiesByWave);
     }
 
-    // Job 7: the waves.
+    // The waves.
     [Fact]
     public void Waves_SpawnTwoEnemiesAWaveAndStartTheNextWithTwiceAsMany()
     {
@@ -280,7 +280,7 @@ public class GameTests
         Assert.InRange(spawner.GroundEnemySpeed, 1.19f, 1.71f);
     }
 
-    // Job 9: the game over.
+    // The game over.
     [Fact]
     public void Totem_FallsOnTheLastHit_ThenGameOverAndTheMenuTwoSecondsLater()
     {
